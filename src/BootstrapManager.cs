@@ -3,13 +3,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Game;
+using static Game;
 using UnityEngine.UI;
-using Unity.Collections;
-using Unity.Entities;
-using Unity.Transforms;
-using Unity.Rendering;
-using Unity.Rendering.Occlusion;
 //专门被每场战斗调用的初始化管理器，只用来产生信息，战斗信息由 C_TempData 提供，ECS组件数据和CSharp沟通的方式是尽量简单的（标准）数据单元,
 namespace WELRINOR
 {
