@@ -28,7 +28,8 @@ public partial class Game
 
         public static void ShowUIForms(string name)
         {
-            if (!m_Dic_AllForms.TryGetValue(name, out BaseUIForm form))
+            bool shown = m_Dic_AllForms.TryGetValue(name, out BaseUIForm form) && form.gameObject.activeSelf;
+            if (form == null)
             {
                 GameObject prefab = Resources.Load<GameObject>("UIForms/" + name);
                 if (prefab == null)
@@ -40,7 +41,7 @@ public partial class Game
                 form.transform.SetParent(m_UIRoot.Find(form.CurrentUIType.UIForms_Type.ToString()));
                 m_Dic_AllForms.Add(name, form);
             }
-            if (form.CurrentUIType.UIForms_ShowMode == UIFormShowMode.HideOther && !form.gameObject.activeSelf)
+            if (form.CurrentUIType.UIForms_ShowMode == UIFormShowMode.HideOther && !shown)
             {
                 List<BaseUIForm> hidden = new List<BaseUIForm>();
                 foreach (BaseUIForm other in m_Dic_AllForms.Values)

@@ -21,6 +21,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -221,7 +222,7 @@ static class Program
         return value;
     }
 
-    static readonly JsonSerializerSettings s_Settings = new JsonSerializerSettings { Converters = { new ObjectName() } };
+    static readonly JsonSerializerSettings s_Settings = new JsonSerializerSettings { Converters = { new ObjectName(), new StringEnumConverter() } };
 
     static string Json(object value)
     {

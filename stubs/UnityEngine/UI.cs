@@ -68,7 +68,7 @@ namespace UnityEngine.UI
                 {
                     foreach (Toggle other in m_Group.m_Toggles.ToArray())
                     {
-                        if (other != this)
+                        if (other != this && other.isActiveAndEnabled)
                         {
                             other.isOn = false;
                         }
@@ -99,6 +99,7 @@ namespace UnityEngine.UI
         }
     }
 
+    /// <summary>Turning one of its active, enabled toggles on turns the others off.</summary>
     public class ToggleGroup : MonoBehaviour
     {
         internal List<Toggle> m_Toggles = new List<Toggle>();
