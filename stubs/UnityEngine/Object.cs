@@ -119,7 +119,7 @@ namespace UnityEngine
 
         static void Collect<T>(GameObject go, bool includeInactive, List<T> list)
         {
-            if (!includeInactive && !go.m_Active)
+            if (!includeInactive && !go.activeInHierarchy)
             {
                 return;
             }
