@@ -103,8 +103,6 @@ static class Program
                     Game.C_MsgEvent.AddMsgListener(k, p => Console.WriteLine("msg " + k + " " + p.Key + " " + JsonConvert.SerializeObject(p.Values, s_Settings)));
                 }
                 break;
-            case "#":
-                break;
             default:
                 if (!word[0].StartsWith("#"))
                 {
