@@ -26,7 +26,8 @@ namespace UnityEngine
             {
                 return (T)(Object)Placeholder<AudioClip>.Get(path);
             }
-            if (!s_Loaded.TryGetValue(typeof(T).Name + ":" + path, out Object asset))
+            string key = typeof(T).Name + ":" + path;
+            if (!s_Loaded.TryGetValue(key, out Object asset))
             {
                 string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json");
                 if (File.Exists(file))
@@ -34,7 +35,7 @@ namespace UnityEngine
                     string json = File.ReadAllText(file);
                     asset = typeof(T) == typeof(TextAsset) ? new TextAsset { name = path, text = json } : PrefabLoader.Load(JObject.Parse(json));
                 }
-                s_Loaded[typeof(T).Name + ":" + path] = asset;
+                s_Loaded[key] = asset;
             }
             return asset as T;
         }

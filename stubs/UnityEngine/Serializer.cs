@@ -60,12 +60,11 @@ namespace UnityEngine
         {
             GameObject source = original as GameObject ?? ((Component)original).gameObject;
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
-            List<Component> made = new List<Component>();
+            List<(Component from, Component copy)> made = new List<(Component, Component)>();
             GameObject copy = CopyTree(source, map, made);
             copy.name = source.name + "(Clone)";
-            foreach (Component c in made)
+            foreach ((Component from, Component c) in made)
             {
-                Component from = (Component)map[c];
                 foreach (FieldInfo f in Fields(c.GetType()))
                 {
                     f.SetValue(c, Clone(f.GetValue(from), map));
@@ -80,8 +79,8 @@ namespace UnityEngine
             return map[original];
         }
 
-        /// <summary>Builds the copied objects and components; map holds source to copy, and copy to source until the fields are set.</summary>
-        static GameObject CopyTree(GameObject source, Dictionary<Object, Object> map, List<Component> made)
+        /// <summary>Builds the copied objects and components; map holds each source object to its copy.</summary>
+        static GameObject CopyTree(GameObject source, Dictionary<Object, Object> map, List<(Component, Component)> made)
         {
             GameObject copy = new GameObject(source.name) { m_Active = source.m_Active };
             map[source] = copy;
@@ -95,8 +94,7 @@ namespace UnityEngine
                     copy.m_Components.Add(c);
                 }
                 map[from] = c;
-                map[c] = from;
-                made.Add(c);
+                made.Add((from, c));
             }
             foreach (Transform child in source.transform.m_Children)
             {
