@@ -1,7 +1,7 @@
 // The host: does the engine's part of starting and driving the game's scripts, and no more. It adds the
 // Game root object as the first scene does, runs a frame, then runs commands from standard input or the
 // file given as its argument, a line each, echoing each line. Commands:
-//   show Form | close Form              open or close a UI form (Game.C_UI)
+//   show Form | close Form              open or close a UI form (Game.C_UI); show then runs a frame
 //   add Component                       a scene object with that behaviour, e.g. add BootstrapManager
 //   send EvenKey Key [type value]       a message; type int, float, ulong, ints (1,2,3 as List<int>),
 //                                       or a project class name with a JSON value
@@ -12,7 +12,8 @@
 //                                       component's member (get path:Component.member) as JSON
 //   trace                               print every message sent from now on
 //   # ...                               a comment
-// A path is names separated by '/', each found anywhere under the one before; "(Clone)" may be left out.
+// A path is names separated by '/', each found anywhere under the one before; "(Clone)" may be left out;
+// name[n] is the n-th object of that name (from 0, in the order tree prints them).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -66,6 +67,7 @@ static class Program
         {
             case "show":
                 Game.C_UI.ShowUIForms(word[1]);
+                PlayerLoop.Frame(0.02f);
                 break;
             case "close":
                 Game.C_UI.CloseUIForms(word[1]);
@@ -139,9 +141,10 @@ static class Program
         GameObject found = null;
         foreach (string part in path.Split('/'))
         {
+            string[] name = part.Split('[', ']');
             GameObject[] scope = found == null ? SceneManager.GetActiveScene().GetRootGameObjects() : new[] { found };
             found = scope.SelectMany(r => r.GetComponentsInChildren<Transform>(true)).Select(t => t.gameObject)
-                .FirstOrDefault(go => go != found && Name(go) == part) ?? throw new ArgumentException("no object " + path);
+                .Where(go => go != found && Name(go) == name[0]).ElementAtOrDefault(name.Length > 1 ? int.Parse(name[1]) : 0) ?? throw new ArgumentException("no object " + path);
         }
         return found;
     }

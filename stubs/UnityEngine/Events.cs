@@ -69,9 +69,10 @@ namespace UnityEngine.EventSystems
             {
                 return;
             }
-            foreach (Component c in target.m_Components.ToArray())
+            // The handlers are those enabled when the tap arrives: one that an earlier handler switches on doesn't get it.
+            foreach (Component c in target.m_Components.FindAll(x => !(x is Behaviour b) || b.isActiveAndEnabled))
             {
-                if (c is IPointerClickHandler handler && (!(c is Behaviour b) || b.isActiveAndEnabled))
+                if (c is IPointerClickHandler handler)
                 {
                     try
                     {

@@ -204,6 +204,7 @@ public class FormTests : GameTest
         Send(K.UI, "SeletCardsEnd", 0);
         Click("MazeSkShow");
         Assert.Equal(new[] { "97:4" }, call);
+        Assert.Null(Find("TextShow(Clone)"));
         Assert.Equal(0, Hero.m_MzSkill_CoolDown);
         Assert.Equal("False|1|True", $"{On("MzSkReady")}|{Val("MzSkCoolDown")}|{Find("MazeSkShow").GetComponent<TouchShowItem>().enabled}");
         Click("MazeSkShow");
@@ -248,6 +249,8 @@ public class FormTests : GameTest
         var ui = Rec(K.UI);
         var cam = Rec(K.Camera);
         Show<UIMaze_Work>();
+        Send(K.MazeEven, "IniWork", new List<int> { 107, 108 });
+        Assert.Equal("True|False", $"{On("Btn_2")}|{On("Btn_3")}");
         Send(K.MazeEven, "IniWork", new List<int> { 103, 104, 105, 106, 107, 108 });
         string[] b = { "Btn_1", "Btn_2", "Btn_3", "Btn_4", "Btn_5", "Btn_6" };
         Assert.Equal(new[] { "Offer gold (needs 50 gold)", "Push through (needs HP above 10)", "Give a valor card", "Give a wisdom card", "Trade cards", "Use keys (needs 2 keys)" }, b.Select(BT));
