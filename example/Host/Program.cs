@@ -1,11 +1,11 @@
 // The host: does the engine's part of starting and driving the game's scripts, and no more. It adds the
 // Game root object as the first scene does, runs a frame, then runs commands from standard input or the
 // file given as its argument, a line each, echoing each line. Commands:
-//   show Form | close Form              open or close a UI form (Game.C_UI); show then runs a frame
+//   show Form | close Form              open or close a UI form (Game.C_UI)
 //   add Component                       a scene object with that behaviour, e.g. add BootstrapManager
 //   send EvenKey Key [type value]       a message; type int, float, ulong, ints (1,2,3 as List<int>),
 //                                       or a project class name with a JSON value
-//   click path                          a tap on the object, then a frame
+//   click path                          a frame, a tap on the object, then a frame
 //   frames n [seconds]                  n frames, each lasting seconds (default 0.02)
 //   tree [path]                         the objects with their texts, sprites and states
 //   get path                            a static member (get Game.C_TempData.Battle.List_Player[1]) or a
@@ -67,7 +67,6 @@ static class Program
         {
             case "show":
                 Game.C_UI.ShowUIForms(word[1]);
-                PlayerLoop.Frame(0.02f);
                 break;
             case "close":
                 Game.C_UI.CloseUIForms(word[1]);
@@ -80,6 +79,7 @@ static class Program
                 Game.C_MsgEvent.SendMessage(key, new KeyValuesUpdate(word[2], word.Length > 4 ? Value(word[3], word[4]) : null));
                 break;
             case "click":
+                PlayerLoop.Frame(0.02f);
                 ExecuteEvents.PointerClick(Find(word[1]));
                 PlayerLoop.Frame(0.02f);
                 break;
