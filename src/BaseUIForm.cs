@@ -15,6 +15,12 @@ namespace WELRINOR
             GameObject button = UnityHelps.FindTheChild(gameObject, buttonName).gameObject;
             button.GetComponent<Button>().onClick.AddListener(() => handler(button));
         }
+
+        /// <summary>A destroyed form's message listeners go with it.</summary>
+        void OnDestroy()
+        {
+            Game.C_MsgEvent.RemoveMsgListener(this);
+        }
     }
 
     public class UIType

@@ -150,6 +150,11 @@ namespace WELRINOR
                 AddEven(EvenSpawn);
             });
         }
+        // The listeners go with the manager, so a later battle's manager alone handles its messages.
+        void OnDestroy()
+        {
+            C_MsgEvent.RemoveMsgListener(this);
+        }
         float cardDrawTime = 10;
         float AiPalyCardTime = 1;
         BattleIniData _InstanceBattle = new BattleIniData();
@@ -190,14 +195,16 @@ namespace WELRINOR
                     cards.Add(CardCfg.Entity[i]);
                 }
             }
-            // Bless entities are added without the zero filter used for the base card, so zero
-            // entries in the bless list reach the spawn list as they are.
+            // Bless entities get the same zero filter as the base card's.
             if (skillData.Bless > 0)
             {
                 Cfg_Card CardCfgBless = C_CfgData.DataCfg_Card[skillData.Bless];
                 for (int i = 0; i < CardCfgBless.Entity.Length; i++)
                 {
-                    cards.Add(CardCfgBless.Entity[i]);
+                    if (CardCfgBless.Entity[i] != 0)
+                    {
+                        cards.Add(CardCfgBless.Entity[i]);
+                    }
                 }
             }
 

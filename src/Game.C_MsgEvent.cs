@@ -20,6 +20,25 @@ public partial class Game
             m_Dic_Listener[key] = listeners + listener;
         }
 
+        /// <summary>Removes every listener that is owner's method or lambda, when owner is destroyed.</summary>
+        public static void RemoveMsgListener(object owner)
+        {
+            foreach (Enum_EvenKey key in new List<Enum_EvenKey>(m_Dic_Listener.Keys))
+            {
+                foreach (Action<KeyValuesUpdate> listener in m_Dic_Listener[key].GetInvocationList())
+                {
+                    if (listener.Target == owner)
+                    {
+                        m_Dic_Listener[key] -= listener;
+                    }
+                }
+                if (m_Dic_Listener[key] == null)
+                {
+                    m_Dic_Listener.Remove(key);
+                }
+            }
+        }
+
         public static void SendMessage(Enum_EvenKey key, KeyValuesUpdate kv)
         {
             if (m_Dic_Listener.TryGetValue(key, out Action<KeyValuesUpdate> listeners))

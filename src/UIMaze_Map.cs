@@ -70,8 +70,8 @@ public class UIMaze_Map : BaseUIForm
             Game.C_Scene.LoadScene(1);
         });
 
-        // The listener is added in Awake and never removed here, so every "MazeIni" after this
-        // builds another full set of layers and rooms on top of the old ones.
+        // The listener is added in Awake and removed when the form is destroyed (BaseUIForm); each
+        // "MazeIni" replaces the layers and rooms of the one before.
         Game.C_MsgEvent.AddMsgListener(Enum_EvenKey.UI, (p) =>
         {
 
@@ -130,6 +130,14 @@ public class UIMaze_Map : BaseUIForm
 
     void CreateAllMazeArea(MazeMapData mazeMapData)
     {
+        for (int i = 0; i < m_MazeLayerCanvas.childCount; i++)
+        {
+            Destroy(m_MazeLayerCanvas.GetChild(i).gameObject);
+        }
+        for (int i = 0; i < m_MazeAreaInstanceCanvas.childCount; i++)
+        {
+            Destroy(m_MazeAreaInstanceCanvas.GetChild(i).gameObject);
+        }
         // Adds two layer strips beyond MapMaxLayer, so a map with 10 layers gets 12.
         for (int i = 0; i < mazeMapData.MapMaxLayer+2; i++)
         {

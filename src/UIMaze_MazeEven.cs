@@ -71,13 +71,21 @@ public class UIMaze_MazeEven : BaseUIForm
             }
         });
 
-        // Gold changes rebuild the current event. Conditions are checked again, but the random
-        // pick for each choice is made again as well.
+        // Gold changes check the conditions of the shown choices again, keeping their picks.
         Game.C_MsgEvent.AddMsgListener(Enum_EvenKey.UI, (p) =>
         {
             if(p.Key == "GoldUpData")
             {
-                UpdataMazeEven(this.MazeEvenId);
+                Button[] btns = { Btn_Selet_1, Btn_Selet_2, Btn_Selet_3, Btn_Selet_4 };
+                int[] selets = { Btn1_evenSelet, Btn2_evenSelet, Btn3_evenSelet, Btn4_evenSelet };
+                for (int i = 0; i < btns.Length; i++)
+                {
+                    if (btns[i].gameObject.activeSelf)
+                    {
+                        Cfg_EvenSelet cfg_Selet = Game.C_CfgData.DataCfg_EvenSelet[selets[i]];
+                        ShowEvenText(btns[i], cfg_Selet.Cont, cfg_Selet.SeletDes);
+                    }
+                }
             }
         });
 
@@ -165,8 +173,8 @@ public class UIMaze_MazeEven : BaseUIForm
         }
         for (int i = 0; i < Con.Length; i += 2)
         {
-            // For card types the flag is reset to false for each pair, so only the last card pair
-            // decides the result. Gold and HP failures return false at once.
+            // Every pair must be met: a card type with no matching deck card, like too little gold
+            // or HP, returns false at once.
             if (Con[i] <= 4)
             {
                 flag = false;
@@ -179,6 +187,10 @@ public class UIMaze_MazeEven : BaseUIForm
                             flag = true;
                         }
                     }
+                }
+                if (!flag)
+                {
+                    return false;
                 }
             }
             if (Con[i] == 5)

@@ -17,8 +17,8 @@ public class UIMaze_NPC : BaseUIForm
 
 
     /// <summary>
-    /// This is set by the "NpcMod" message. Start reads it once, so the background only follows a
-    /// mod that arrived before Start.
+    /// This is set by the "NpcMod" message, which also sets the background; Start sets it for a mod
+    /// that arrived before it.
     /// </summary>
     private int mod;
 
@@ -87,6 +87,7 @@ public class UIMaze_NPC : BaseUIForm
             if(p.Key=="NpcMod")
             {
                 this.mod = (int)p.Values;
+                BG.sprite = BGImage[mod == 0 ? 0 : 1];
             }
 
         });

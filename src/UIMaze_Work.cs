@@ -103,12 +103,16 @@ namespace WELRINOR //命名空间类似于java的文件夹系统，可以供类�
         void UpdataMazeEven()
         {
 
-            // Buttons beyond the number of events keep whatever state they had.
+            // Buttons beyond the number of events are hidden.
             for (int i=0;i < WorkEvenId.Count;i++)
             {
                 Cfg_EvenSelet cfg = Game.C_CfgData.DataCfg_EvenSelet[WorkEvenId[i]];
 
                 ShowEvenText(Btn_WorkCard[i], cfg.Cont, cfg.SeletDes,cfg.Color);
+            }
+            for (int i = WorkEvenId.Count; i < Btn_WorkCard.Length; i++)
+            {
+                Btn_WorkCard[i].gameObject.SetActive(false);
             }
         }
 
@@ -129,8 +133,8 @@ namespace WELRINOR //命名空间类似于java的文件夹系统，可以供类�
                 // otherwise the card's UpCard must be 0.
                 if (Con[i] <= 4)
                 {
-                    // Each card-type pair overwrites f, so only the last card-type pair decides
-                    // the result.
+                    // Every card-type pair must be met; an unmet one returns false at once, as gold and
+                    // health do.
                     f = false;
                     foreach (var cardData in Game.C_PlayerData.Desk.Dic_CardsDeskData)
                     {
@@ -141,6 +145,10 @@ namespace WELRINOR //命名空间类似于java的文件夹系统，可以供类�
                             if (Con[i+1] == 0 || card.UpCard == 0)
                                 f = true;
                         }
+                    }
+                    if (!f)
+                    {
+                        return false;
                     }
                 }
                 if (Con[i] == 5)

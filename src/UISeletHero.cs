@@ -154,8 +154,8 @@ namespace WELRINOR
                 ShowHeroDes();
             });
 
-            // A new seed refreshes the reward preview, which ShowLevelTrea hides whenever a seed
-            // is set.
+            // Setting or clearing the seed refreshes the reward preview, which ShowLevelTrea hides
+            // whenever a seed is set.
             Game.C_MsgEvent.AddMsgListener(Enum_EvenKey.UI, p =>
             {
                 if (p.Key == "SetSeed")
@@ -167,9 +167,9 @@ namespace WELRINOR
 
                 if (p.Key == "ClearSeed")
                 {
-                    // Clearing the seed does not redraw the reward preview.
                     seedShow = 0;
                     seedShowText.text = "";
+                    ShowLevelTrea();
                 }
             });
         }

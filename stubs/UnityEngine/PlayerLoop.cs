@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the life cycle (Awake, OnEnable, Start, Update, OnDisable), coroutines,
+// Stand-in for the Unity engine: the life cycle (Awake, OnEnable, Start, Update, OnDisable, OnDestroy), coroutines,
 // tweens and deferred destroys, driven one frame at a time by the host or the tests.
 using System;
 using System.Collections;
@@ -222,6 +222,13 @@ namespace UnityEngine
         static void MarkDestroyed(GameObject go)
         {
             go.m_Destroyed = true;
+            foreach (Component c in go.m_Components)
+            {
+                if (c is Behaviour b && b.m_Awoken)
+                {
+                    Send(b, "OnDestroy");
+                }
+            }
             s_Objects.Remove(go);
             s_Behaviours.RemoveAll(b => b.gameObject == go);
             foreach (Transform child in go.transform.m_Children)

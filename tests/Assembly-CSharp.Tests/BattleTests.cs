@@ -75,7 +75,7 @@ public class BattleTests : GameTest
         Assert.Single(Evens[1]);
     }
 
-    /// <summary>Job 2: a played card spawns its units, pays its cost, leaves the hand, queues event 6 and raises the counters.</summary>
+    /// <summary>Job 2: a played card spawns its units, pays its cost, leaves the hand, queues event 6 and raises the counters; its and its bless card's 0 entities are skipped.</summary>
     [Fact]
     public void CastSkill()
     {
@@ -85,7 +85,7 @@ public class BattleTests : GameTest
         c.AddAttack = 2;
         c.AddHp = 3;
         c.pos = new Vector3(1, 0, 2);
-        Hand(1001, 1, 8);
+        Hand(1001, 1, 8).Bless = 1010;
         Cast(c);
         Assert.Equal(new[] { 504, 505 }, Added);
         Assert.All(Units.Skip(10), u => Assert.Equal((1, 2, 3, 3, true, true, 1f), (u.Carp, u.AddAttack, u.AddHp, u.AddHpMax, u.World, u.NoTargetAttack, u.pos.x)));
@@ -95,6 +95,8 @@ public class BattleTests : GameTest
         Assert.Equal((1, 1004, Enum_UnitType.Agility, 3), (e._Carp, e._CfgId, e._UnitType, e._UnitClass));
         Assert.False(Evens.ContainsKey(11));
         Assert.Equal(new[] { 0, 0, 0, 0, 1, 1, 1 }, P.M_UesCard);
+        Cast(P.M_List_Cards_Hand[0]);
+        Assert.Equal(new[] { 504, 505, 501, 506 }, Added);
     }
 
     /// <summary>Cost: each CostAddType branch (counters 1,2,1,3,0,1,2, hand size, CoolHeart 1), AddCost, banner, bless average, Frist 9, floor 0.</summary>
@@ -227,6 +229,11 @@ public class BattleTests : GameTest
         Assert.Same(fx, Assert.Single(M.EffectSpawnData.List_EffectSpawn));
         Assert.Same(ev, Assert.Single(Evens[9]));
         Assert.Equal((10, 2), (M.ShakeCameraData.Num, M.ShakeCameraData.Level));
+        // A destroyed manager hears no more requests.
+        UnityEngine.Object.Destroy(M.gameObject);
+        Frames(1);
+        Send(K.Unit, "CreateUnit", u);
+        Assert.Equal(12, Units.Count);
     }
 
     /// <summary>Job 6: the clock sends draw progress, raises AiPlayCard each second, queues event 2 each 10 s, and stops while paused.</summary>

@@ -48,7 +48,7 @@ public class FormTests : GameTest
         Frames(1);
     }
 
-    /// <summary>Job 10: MazeIni builds strips and rooms, scrolls to NowLayer/20; a room tap sends IntoArea, btn_Enter loads scene 1; layer 0 plays the 6 s intro.</summary>
+    /// <summary>Job 10: MazeIni builds strips and rooms, scrolls to NowLayer/20; a room tap sends IntoArea, btn_Enter loads scene 1; layer 0 plays the 6 s intro; a new MazeIni replaces the strips; a destroyed map hears no more.</summary>
     [Fact]
     public void MapBuildsRoomsAndTaps()
     {
@@ -75,6 +75,7 @@ public class FormTests : GameTest
         Send(K.UI, "MazeIni", map);
         Assert.Equal("Dark forest", T("MazeName"));
         Frames(1, 5.9f);
+        Assert.Equal(7, Find("MazeLayerCanvas").transform.childCount);
         Assert.True(On("MazeName"));
         Assert.False(Find("UIMaze_Map(Clone)").GetComponent<ScrollRect>().enabled);
         Assert.True(Find("MazeMapBar").GetComponent<Animator>().enabled);
@@ -82,6 +83,12 @@ public class FormTests : GameTest
         Assert.False(On("MazeName"));
         Assert.True(Find("UIMaze_Map(Clone)").GetComponent<ScrollRect>().enabled);
         Assert.False(Find("MazeMapBar").GetComponent<Animator>().enabled);
+        Scrollbar bar = Find("MazeMapBar").GetComponent<Scrollbar>();
+        UnityEngine.Object.Destroy(Find("UIMaze_Map(Clone)"));
+        Frames(1);
+        map.NowLayer = 4;
+        Send(K.UI, "MazeIni", map);
+        Assert.Equal(0.1f, bar.value, 4);
     }
 
     /// <summary>Rule: room X even right / odd left 240 apart, Y*200+200 (+200 boss); big non-boss rooms 700x130, others native 100x100.</summary>
@@ -126,13 +133,13 @@ public class FormTests : GameTest
         Assert.Equal("Card_1001|Use keys (needs 2 keys)", Sp("Bg") + "|" + BT("Bnt_4"));
     }
 
-    /// <summary>Rule: choice conditions (card types 1-4, UpCard 0 when the value is not 0, last card pair decides; gold at least; HP above) in both event and work forms.</summary>
+    /// <summary>Rule: choice conditions (card types 1-4, UpCard 0 when the value is not 0, every card pair must hold; gold at least; HP above) in both event and work forms.</summary>
     [Theory]
     [InlineData(80, 40, 0, 0, "111011")]
     [InlineData(50, 11, 0, 0, "111011")]
     [InlineData(49, 10, 0, 0, "001011")]
     [InlineData(80, 40, 1, 1010, "110111")]
-    [InlineData(80, 40, 3, 0, "111011")]
+    [InlineData(80, 40, 3, 0, "111001")]
     [InlineData(80, 40, 5, 0, "111001")]
     public void ChoiceConditions(int gold, int hp, int dropUid, int addCard, string expect)
     {
@@ -240,7 +247,7 @@ public class FormTests : GameTest
         Assert.Equal("Charge", Find("CardAward(Clone)").GetComponentsInChildren<CardItem>()[0].Name.text);
     }
 
-    /// <summary>Job 14: IniWork fills the buttons (text, cardBg colour, conditions); a tap plays the choice, closes the form and sends ShopExit.</summary>
+    /// <summary>Job 14: IniWork fills the buttons (text, cardBg colour, conditions) and hides the rest; a tap plays the choice, closes the form and sends ShopExit.</summary>
     [Fact]
     public void WorkFillsAndPlaysChoice()
     {
@@ -255,6 +262,8 @@ public class FormTests : GameTest
         string[] b = { "Btn_1", "Btn_2", "Btn_3", "Btn_4", "Btn_5", "Btn_6" };
         Assert.Equal(new[] { "Offer gold (needs 50 gold)", "Push through (needs HP above 10)", "Give a valor card", "Give a wisdom card", "Trade cards", "Use keys (needs 2 keys)" }, b.Select(BT));
         Assert.Equal("WorkCard_2 WorkCard_3 WorkCard_1 WorkCard_2 WorkCard_3 WorkCard_0", string.Join(" ", b.Select(Sp)));
+        Send(K.MazeEven, "IniWork", new List<int> { 103, 104, 105 });
+        Assert.False(On("Btn_6"));
         Click("Btn_4");
         Assert.Empty(call);
         Click("Btn_2");
