@@ -24,7 +24,6 @@ public class UIMaze_MazeEven : BaseUIForm
 
     public Transform PlaneBG;
     public Image HeroBg;
-    private int MazeEvenId;
 
     void Start()
     {
@@ -99,7 +98,6 @@ public class UIMaze_MazeEven : BaseUIForm
     private void UpdataMazeEven(int DialogueId)
     {
         Cfg_MazeEven cfg_MazeEven = Game.C_CfgData.DataCfg_MazeEven[DialogueId];
-        this.MazeEvenId = DialogueId;
         if (cfg_MazeEven.Icon < 0)
         {
             Bg.sprite = Resources.Load<GameObject>("IconSprite/MazeEven_" + (-cfg_MazeEven.Icon)).GetComponent<SpriteRenderer>().sprite;
