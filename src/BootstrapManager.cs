@@ -141,13 +141,11 @@ namespace WELRINOR
             });
             C_MsgEvent.AddMsgListener(Enum_EvenKey.Effect, (KeyValuesUpdate p) =>
             {
-                EffectIniData EffectSpawn = (EffectIniData)p.Values;
                 EffectSpawnData.List_EffectSpawn.Add((EffectIniData)p.Values);
             });
             C_MsgEvent.AddMsgListener(Enum_EvenKey.BattleEven, (KeyValuesUpdate p) =>
             {
-                EvenData EvenSpawn = (EvenData)p.Values;
-                AddEven(EvenSpawn);
+                AddEven((EvenData)p.Values);
             });
         }
         // The listeners go with the manager, so a later battle's manager alone handles its messages.
@@ -156,7 +154,7 @@ namespace WELRINOR
             C_MsgEvent.RemoveMsgListener(this);
         }
         float cardDrawTime = 10;
-        float AiPalyCardTime = 1;
+        float AiPlayCardTime = 1;
         BattleIniData _InstanceBattle = new BattleIniData();
         void Update()
         {
@@ -164,12 +162,12 @@ namespace WELRINOR
             // While paused, both timers stop, so the draw bar freezes after the game ends.
             if (C_TempData.Battle.Pause) return;
             cardDrawTime -= DeltaTime;
-            AiPalyCardTime -= DeltaTime;
+            AiPlayCardTime -= DeltaTime;
             // Every 1 s this raises the AiPlayCard flag for another system to read.
-            if (AiPalyCardTime <= 0)
+            if (AiPlayCardTime <= 0)
             {
                 C_TempData.Battle.AiPlayCard = true;
-                AiPalyCardTime = 1;
+                AiPlayCardTime = 1;
             }
 
             // The draw progress runs from 0 to 1 across the 10 s draw interval: 4 s elapsed sends
@@ -340,7 +338,7 @@ namespace WELRINOR
                     AddEven(evenData);
                 }
                 int ManaPay = 0;
-                int ManaType = CardCfg.Cost;
+                int CardCost = CardCfg.Cost;
                 int Frist = 0;
                 if (skillData.Frist == 9)
                 {
@@ -351,7 +349,7 @@ namespace WELRINOR
                     Cfg_Card CardCfgBless = C_CfgData.DataCfg_Card[skillData.Bless];
                     // With a bless card the base cost is the integer average of both card costs,
                     // so costs of 3 and 4 give 3.
-                    ManaType = (ManaType + CardCfgBless.Cost) / 2;
+                    CardCost = (CardCost + CardCfgBless.Cost) / 2;
                 }
 
                 int CardAddCost = C_TempData.Battle.List_Player[Carp].Cards_Hand_Uid(skillData.UId).AddCost;
@@ -382,7 +380,7 @@ namespace WELRINOR
                 // type, the count-based discount and -2 for Frist 9, floored at 0. For example, a
                 // cost of 5 with +1 AddCost, 0 banner, -3 discount and -2 Frist gives 1, and 5 - 8
                 // would give 0, not a refund.
-                ManaPay = Mathf.Max(ManaType + CardAddCost + BannerAddCost + AddCostCard + Frist, 0);
+                ManaPay = Mathf.Max(CardCost + CardAddCost + BannerAddCost + AddCostCard + Frist, 0);
 
                 C_TempData.Battle.List_Player[Carp].M_Mana -= ManaPay;
                 // The card leaves the hand only after the cost is worked out. Type 7 counts the
@@ -473,19 +471,19 @@ namespace WELRINOR
         }
         void UesPet(int Carp)
         {
-            int Carp1 = Mathf.Max(Carp, 0);
-            Debug.Log(Carp + "  " + C_TempData.Battle.List_Player[Carp1].M_Pet);
-            int PetType = C_TempData.Battle.List_Player[Carp1].M_Pet;
-            Cfg_Pets PetsCfg = C_CfgData.DataCfg_Pets[PetType];
+            int CarpIndex = Mathf.Max(Carp, 0);
+            Debug.Log(Carp + "  " + C_TempData.Battle.List_Player[CarpIndex].M_Pet);
+            int PetId = C_TempData.Battle.List_Player[CarpIndex].M_Pet;
+            Cfg_Pets PetsCfg = C_CfgData.DataCfg_Pets[PetId];
             int CardPet = PetsCfg.ShowCard;
-            Cfg_Card CardType = C_CfgData.DataCfg_Card[CardPet];//宠物对应的卡牌，从卡牌召唤
-            int Level = C_TempData.Battle.List_Player[Carp1].M_PetLevel;//卡牌等级
+            Cfg_Card CardCfg = C_CfgData.DataCfg_Card[CardPet];//宠物对应的卡牌，从卡牌召唤
+            int Level = C_TempData.Battle.List_Player[CarpIndex].M_PetLevel;//卡牌等级
             List<int> cards = new List<int>();
-            for (int i = 0; i < CardType.Entity.Length; i++)
+            for (int i = 0; i < CardCfg.Entity.Length; i++)
             {
-                if (CardType.Entity[i] != 0)
+                if (CardCfg.Entity[i] != 0)
                 {
-                    cards.Add(CardType.Entity[i]);
+                    cards.Add(CardCfg.Entity[i]);
                 }
             }
 
@@ -651,7 +649,7 @@ namespace WELRINOR
             int SumScoreData = 0;
             int GetMoney = 0;
             int HeroId = C_PlayerData.Hero.heroSaveData.m_HeroId;
-            int HeroLevelMax = C_CfgData.DataCfg_Setting[10000].ValArray[C_CfgData.DataCfg_Setting[10000].ValArray.Length - 1];
+            int HeroExpMax = C_CfgData.DataCfg_Setting[10000].ValArray[C_CfgData.DataCfg_Setting[10000].ValArray.Length - 1];
             int ReqExp = 0;
             foreach (var item in scoreData)
             {
@@ -668,7 +666,7 @@ namespace WELRINOR
 
             // Experience is only given on runs with an auto seed, and only while the stored
             // experience is under the last value of setting 10000.
-            if (C_PlayerData.Hero.heroSaveData.m_AutoIniSeed && C_PlayerData.Play.playSaveData.HeroExp[HeroId] < HeroLevelMax)//英雄没满级就结算经验
+            if (C_PlayerData.Hero.heroSaveData.m_AutoIniSeed && C_PlayerData.Play.playSaveData.HeroExp[HeroId] < HeroExpMax)//英雄没满级就结算经验
             {
                 ExpData expData = new ExpData(HeroId, C_PlayerData.Play.playSaveData.HeroExp[HeroId], ReqExp);
                 C_MsgEvent.SendMessage(Enum_EvenKey.UI, new KeyValuesUpdate("HeroExp", expData));
