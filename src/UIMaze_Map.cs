@@ -63,11 +63,11 @@ public class UIMaze_Map : BaseUIForm
         Game.C_Localization.AllBulitText(this.gameObject);
 
 
-        // Leaving the map loads scene 1.
+        // Leaving the map loads the city.
         RigisterButtonObjectEvent("btn_Enter", (p) =>
         {
             Game.C_Audio.PlaySound("Btn_Click");
-            Game.C_Scene.LoadScene(1);
+            Game.C_Scene.LoadScene((int)Enum_SceneBuildIndex.City);
         });
 
         // The listener is added in Awake and removed when the form is destroyed (BaseUIForm); each

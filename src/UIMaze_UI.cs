@@ -72,7 +72,7 @@ namespace WELRINOR //命名空间类似于java的文件夹系统，可以供类�
             RigisterButtonObjectEvent("btn_Return",p =>
             {
                 Game.C_Audio.PlaySound("Btn_Back");
-                Game.C_Scene.LoadScene(1);
+                Game.C_Scene.LoadScene((int)Enum_SceneBuildIndex.City);
             });
             RigisterButtonObjectEvent("btn_Name", p =>
             {
@@ -100,8 +100,8 @@ namespace WELRINOR //命名空间类似于java的文件夹系统，可以供类�
                     return;
                 }
 
-                // Only usable in scene 3; the cooldown is left untouched when this returns.
-                if (Game.C_Scene.SceneId !=3)//不是在冒险界面就不用显示
+                // Only usable in the maze; the cooldown is left untouched when this returns.
+                if (Game.C_Scene.SceneId != (int)Enum_SceneBuildIndex.MazeMap)//不是在冒险界面就不用显示
                 {
                     return;
                 }
