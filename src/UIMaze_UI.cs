@@ -56,7 +56,7 @@ namespace WELRINOR //命名空间类似于java的文件夹系统，可以供类�
         /// Pop-ups wait here and Update takes them from the end, so the most recently queued one
         /// plays first.
         /// </summary>
-        List<Showdata> showId = new List<Showdata>();
+        List<Showdata> showQueue = new List<Showdata>();
         public Transform TextPrefab;
 
         private void Awake()
@@ -110,24 +110,23 @@ namespace WELRINOR //命名空间类似于java的文件夹系统，可以供类�
 
                 // Each skill id opens its own screen and sends it a mode value; an id outside 1 to
                 // 4 opens nothing, yet the cooldown below is still reset.
-                int sd = Game.C_PlayerData.Hero.heroSaveData.m_MzSkill_Id;
-                switch (sd)
+                switch (Game.C_PlayerData.Hero.heroSaveData.m_MzSkill_Id)
                 {
                     case 1:
                         Game.C_UI.ShowUIForms("UIMaze_CardUpDesk");
-                        Game.C_MsgEvent.SendMessage(Enum_EvenKey.UI, new KeyValuesUpdate("" + 0, 0));
+                        Game.C_MsgEvent.SendMessage(Enum_EvenKey.UI, new KeyValuesUpdate("0", 0));
                         break;
                     case 2:
                         Game.C_UI.ShowUIForms("UISeletCards");
-                        Game.C_MsgEvent.SendMessage(Enum_EvenKey.MazeEvenCall, new KeyValuesUpdate("" + 97, 4));
+                        Game.C_MsgEvent.SendMessage(Enum_EvenKey.MazeEvenCall, new KeyValuesUpdate("97", 4));
                         break;
                     case 3:
                         Game.C_UI.ShowUIForms("UIMaze_CardUpDesk");
-                        Game.C_MsgEvent.SendMessage(Enum_EvenKey.UI, new KeyValuesUpdate("" + 3, 0));
+                        Game.C_MsgEvent.SendMessage(Enum_EvenKey.UI, new KeyValuesUpdate("3", 0));
                         break;
                     case 4:
                         Game.C_UI.ShowUIForms("UIMaze_CardUpDesk");
-                        Game.C_MsgEvent.SendMessage(Enum_EvenKey.UI, new KeyValuesUpdate("" + 1, 0));
+                        Game.C_MsgEvent.SendMessage(Enum_EvenKey.UI, new KeyValuesUpdate("1", 0));
                         break;
                 }
 
@@ -144,7 +143,7 @@ namespace WELRINOR //命名空间类似于java的文件夹系统，可以供类�
 
                 Transform achieve = Instantiate(AchievePrefab);
                 achieve.SetParent(transform);
-                achieve.localScale = new Vector3(1, 1, 1);
+                achieve.localScale = Vector3.one;
 
                 achieve.GetComponent<AchieveShowItem>().C_ShowAchieveItem(achieveId);
             });
@@ -186,14 +185,14 @@ namespace WELRINOR //命名空间类似于java的文件夹系统，可以供类�
                     // The message value must be a CardData here, or the cast throws.
                     data.data = (CardData)p.Values;
                     data.type = 7;
-                    showId.Add(data);
+                    showQueue.Add(data);
                 }
                 if (p.Key == "CardAward")
                 {
                     Showdata data = new Showdata();
                     data.data = (CardData)p.Values;
                     data.type =1;
-                    showId.Add(data);
+                    showQueue.Add(data);
                 }
                 // Set and cleared by the card selection screen so the skill button stays blocked
                 // while it is open.
@@ -215,21 +214,21 @@ namespace WELRINOR //命名空间类似于java的文件夹系统，可以供类�
                     Showdata data = new Showdata();
                     data.data = (CardData)p.Values;
                     data.type = 2;
-                    showId.Add(data);
+                    showQueue.Add(data);
                 }
                 if (p.Key == "CardFrist")
                 {
                     Showdata data = new Showdata();
                     data.data = (CardData)p.Values;
                     data.type = 3;
-                    showId.Add(data);
+                    showQueue.Add(data);
                 }
                 if (p.Key == "CardChange")
                 {
                     Showdata data = new Showdata();
                     data.data = (CardData)p.Values;
                     data.type = 4;
-                    showId.Add(data);
+                    showQueue.Add(data);
                 }
                 if (p.Key == "ShowText")
                 {
@@ -239,7 +238,7 @@ namespace WELRINOR //命名空间类似于java的文件夹系统，可以供类�
                     // CardCfgId.
                     data.data.CardCfgId = (int)p.Values;
                     data.type = 5;
-                    showId.Add(data);
+                    showQueue.Add(data);
                 }
                 if (p.Key == "TreaAward")
                 {
@@ -247,7 +246,7 @@ namespace WELRINOR //命名空间类似于java的文件夹系统，可以供类�
                     data.data = new CardData();
                     data.data.CardCfgId = (int)p.Values;
                     data.type = 6;
-                    showId.Add(data);
+                    showQueue.Add(data);
                 }
             });
         }
@@ -267,15 +266,14 @@ namespace WELRINOR //命名空间类似于java的文件夹系统，可以供类�
         {
             // With nothing queued the timer stays where it is, so the next pop-up can wait up to
             // the remaining 0.3 seconds.
-            if (showId.Count == 0)
+            if (showQueue.Count == 0)
                 return;
-            float dt = Time.deltaTime;
-            showtime -= dt;
+            showtime -= Time.deltaTime;
             if (showtime>0)
                 return;
             showtime = 0.3f;
             // The last entry is taken, so the queue plays newest first.
-            Showdata cdata= showId[showId.Count-1];
+            Showdata cdata= showQueue[showQueue.Count-1];
             switch (cdata.type)
             {
                 case 1:
@@ -304,7 +302,7 @@ namespace WELRINOR //命名空间类似于java的文件夹系统，可以供类�
             }
             // Removed only after it has been shown, so a pop-up that throws stays queued and is
             // retried.
-            showId.RemoveAt(showId.Count - 1);
+            showQueue.RemoveAt(showQueue.Count - 1);
         }
 
         void GoldUpData()
@@ -373,19 +371,18 @@ namespace WELRINOR //命名空间类似于java的文件夹系统，可以供类�
         }
         void HeroNameUpData()
         {
-            string mh = Game.C_SetData.PLayerName;
+            string playerName = Game.C_SetData.PLayerName;
             // With no name set, localized text 430 is shown instead.
-            if (mh=="")
+            if (playerName=="")
             {
                 Game.C_Localization.BulitText(HeroName, 430);
             }
             else
             {
-                Game.C_Localization.BulitText(HeroName, 0, null, mh);
+                Game.C_Localization.BulitText(HeroName, 0, null, playerName);
             }
 
-            int nati = Game.C_SetData.Nation;
-            GameObject icon = Resources.Load<GameObject>("IconSprite/Nation_"+ nati);
+            GameObject icon = Resources.Load<GameObject>("IconSprite/Nation_"+ Game.C_SetData.Nation);
             // A nation with no icon resource keeps whatever sprite was there before.
             if (icon != null)
             {
@@ -449,10 +446,10 @@ namespace WELRINOR //命名空间类似于java的文件夹系统，可以供类�
             ctf1.GetComponent<CardItem>().C_ShowCardItem(cardChang);
 
             ctf.GetComponent<RectTransform>().anchoredPosition = new Vector3(-300, 0, 0);
-            ctf.GetComponent<RectTransform>().DOAnchorPos(new Vector3(0, 0, 0), 2f);
+            ctf.GetComponent<RectTransform>().DOAnchorPos(Vector3.zero, 2f);
 
             ctf1.GetComponent<RectTransform>().anchoredPosition = new Vector3(300,0,0);
-            ctf1.GetComponent<RectTransform>().DOAnchorPos(new Vector3(0,0,0), 2f);
+            ctf1.GetComponent<RectTransform>().DOAnchorPos(Vector3.zero, 2f);
             StartCoroutine(
                  OnTweenComplete(cardData)
                 );
