@@ -44,7 +44,7 @@ namespace WELRINOR
         /// Hero ids run 1-4; id 2 is the default, so it is always open in both game modes.
         /// </summary>
         private int SeletHeroId = 2;
-        private int GameHeroLeve = 0;
+        private int GameHeroLevel = 0;
         private ulong seedShow = 0;
         private bool Hero_1_Open;
         private bool Hero_2_Open;
@@ -69,11 +69,11 @@ namespace WELRINOR
             {
                 Game.C_Audio.PlaySound("Btn_Start");
                 Game.C_Audio.PlayMusic("Bgm_Main_1");
-                var dd = new List<ulong>();
-                dd.Add((ulong) SeletHeroId);
-                dd.Add(seedShow);
-                dd.Add((ulong) GameHeroLeve);
-                Game.C_MsgEvent.SendMessage(Enum_EvenKey.HeroStart, new KeyValuesUpdate("SeletHero", dd));
+                var startData = new List<ulong>();
+                startData.Add((ulong) SeletHeroId);
+                startData.Add(seedShow);
+                startData.Add((ulong) GameHeroLevel);
+                Game.C_MsgEvent.SendMessage(Enum_EvenKey.HeroStart, new KeyValuesUpdate("SeletHero", startData));
 
                 // The pets form is shown before "SetPets" is sent, so its listener exists to
                 // receive the hero id.
@@ -92,7 +92,7 @@ namespace WELRINOR
                 Game.C_Audio.PlaySound("Btn_Click");
                 StarPanle.gameObject.SetActive(false);
                 UpLevelText.gameObject.SetActive(false);
-                GameHeroLeve = 0;
+                GameHeroLevel = 0;
                 ShowLevelTrea();
             });
             RigisterButtonObjectEvent("Btn_UpType", p =>
@@ -100,7 +100,7 @@ namespace WELRINOR
                 Game.C_Audio.PlaySound("Btn_Click");
                 // Up difficulty restores the hero's saved level, which is the highest stars
                 // earned.
-                GameHeroLeve = Game.C_PlayerData.Play.playSaveData.HeroGameLevel[SeletHeroId];
+                GameHeroLevel = Game.C_PlayerData.Play.playSaveData.HeroGameLevel[SeletHeroId];
                 ShowStar();
                 ShowLevelTrea();
             });
@@ -337,7 +337,7 @@ namespace WELRINOR
             lt.transform.eulerAngles = new Vector3(0, 180, 0);
             lt.transform.localScale = Vector3.one;
 
-            GameHeroLeve = Game.C_PlayerData.Play.playSaveData.HeroGameLevel[SeletHeroId];
+            GameHeroLevel = Game.C_PlayerData.Play.playSaveData.HeroGameLevel[SeletHeroId];
             // The stars and seed button appear only once the hero has a saved level of at least 1;
             // a new hero has only normal difficulty.
             if (Game.C_PlayerData.Play.playSaveData.HeroGameLevel[SeletHeroId] >=
@@ -376,42 +376,42 @@ namespace WELRINOR
                 // Setting 10000 holds ascending experience thresholds; level is the highest index
                 // whose threshold exp reaches, or -1 if below all of them. Example: thresholds
                 // {10,30,60} with exp 40 gives level 1, shown as "2", with progress 10/30.
-                var iniCards = Game.C_CfgData.DataCfg_Setting[10000].ValArray;
+                var levelExp = Game.C_CfgData.DataCfg_Setting[10000].ValArray;
                 var level = -1;
-                for (var i = 0; i < iniCards.Length; i++)
+                for (var i = 0; i < levelExp.Length; i++)
                 {
-                    if (exp >= iniCards[i])
+                    if (exp >= levelExp[i])
                     {
                         level = i;
                     }
                 }
 
                 Level.text = (level + 1).ToString();
-                if (level >= iniCards.Length - 1) //满级了
+                if (level >= levelExp.Length - 1) //满级了
                 {
                     ExpPlane.gameObject.SetActive(false);
                 }
                 else
                 {
                     ExpPlane.gameObject.SetActive(true);
-                    int value = 0;
-                    int temp = 0;
-                    // Below the first threshold, progress is measured from 0 toward iniCards[0].
+                    int expNeed = 0;
+                    int expNow = 0;
+                    // Below the first threshold, progress is measured from 0 toward levelExp[0].
                     if (level == -1)
                     {
-                        value = iniCards[level + 1];
-                        temp = exp;
+                        expNeed = levelExp[level + 1];
+                        expNow = exp;
                     }
                     else
                     {
-                        value = iniCards[level + 1] - iniCards[level];
-                        temp = exp - iniCards[level];
+                        expNeed = levelExp[level + 1] - levelExp[level];
+                        expNow = exp - levelExp[level];
                     }
 
-                    Exp.text = temp + "/" + value;
+                    Exp.text = expNow + "/" + expNeed;
                     // The cast to float avoids integer division; a zero threshold gap would divide
                     // by zero here.
-                    ExpSlider.value = (float) temp / value;
+                    ExpSlider.value = (float) expNow / expNeed;
                 }
             }
             else
@@ -426,10 +426,10 @@ namespace WELRINOR
         /// </summary>
         private void ShowLevelTrea()
         {
-            if (GameHeroLeve < 7)
+            if (GameHeroLevel < 7)
             {
                 // Setting 10100+heroId lists one reward per difficulty level, indexed 0-6.
-                var id = Game.C_CfgData.DataCfg_Setting[10100 + SeletHeroId].ValArray[GameHeroLeve];
+                var id = Game.C_CfgData.DataCfg_Setting[10100 + SeletHeroId].ValArray[GameHeroLevel];
                 // The reward is shown only if it is not already unlocked and no seed is set, so
                 // seeded runs never show a reward.
                 if (Game.C_PlayerData.Play.playSaveData.UnLockTrea.Contains(id) == false && seedShow == 0)
@@ -460,11 +460,11 @@ namespace WELRINOR
             StarPanle.gameObject.SetActive(true);
             UpLevelText.gameObject.SetActive(true);
             // Localization ids 220 onward hold one text per difficulty level.
-            Game.C_Localization.BulitText(UpLevelText, 220 + GameHeroLeve);
+            Game.C_Localization.BulitText(UpLevelText, 220 + GameHeroLevel);
             for (var i = 0; i < StarTra.Length; i++)
             {
-                // The first GameHeroLeve stars are gold and the rest show the empty background.
-                if (i < GameHeroLeve)
+                // The first GameHeroLevel stars are gold and the rest show the empty background.
+                if (i < GameHeroLevel)
                 {
                     StarTra[i].GetComponent<Image>().sprite = StarGold;
                 }
