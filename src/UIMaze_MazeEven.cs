@@ -215,7 +215,7 @@ public class UIMaze_MazeEven : BaseUIForm
         Text text = _Btn.transform.Find("Text").GetComponent<Text>();
         // The text id is 190000 for gold, 190001 for HP and 190000 plus the type for types 100 and
         // up. The paired value fills the "#" slot, and the last matching pair wins.
-        int sort = 0;
+        int id = 0;
         string[] TextValue = new string[2];
         TextValue[0] = "#";
         if (_Cont[0] != 0)
@@ -224,23 +224,23 @@ public class UIMaze_MazeEven : BaseUIForm
             {
                 if (_Cont[i] == 5)
                 {
-                    sort = 190000;
+                    id = 190000;
                     TextValue[1] = _Cont[i + 1].ToString();
                 }
                 if (_Cont[i] == 6)
                 {
-                    sort = 190001;
+                    id = 190001;
                     TextValue[1] = _Cont[i + 1].ToString();
                 }
                 if (_Cont[i] >= 100)
                 {
-                    sort = 190000 + _Cont[i];
+                    id = 190000 + _Cont[i];
                     TextValue[1] = _Cont[i + 1].ToString();
                 }
             }
         }
 
-        Game.C_Localization.BulitText(text, sort, TextValue, "", _Textid);
+        Game.C_Localization.BulitText(text, id, TextValue, "", _Textid);
         if (ConEven(_Cont))
         {
             _Btn.interactable = true;

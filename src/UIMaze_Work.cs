@@ -179,8 +179,8 @@ namespace WELRINOR //命名空间类似于java的文件夹系统，可以供类�
             int id = 0;
             // Slot 1 carries the single number shown in the text; with several pairs, the last
             // gold, health or 100+ pair wins.
-            string[] _Con = new string[2];
-            _Con[0] = "#";
+            string[] TextValue = new string[2];
+            TextValue[0] = "#";
 
             //0=没限制 1武勇2智谋3防御4捷巧5金币6体力',
             if (_Cont[0] != 0)
@@ -190,22 +190,22 @@ namespace WELRINOR //命名空间类似于java的文件夹系统，可以供类�
                     if (_Cont[i] == 5)
                     {
                         id = 190000;
-                        _Con[1] = "" + _Cont[i + 1];
+                        TextValue[1] = "" + _Cont[i + 1];
                     }
                     if (_Cont[i] == 6)
                     {
                         id = 190001;
-                        _Con[1] = "" + _Cont[i + 1];
+                        TextValue[1] = "" + _Cont[i + 1];
                     }
                     if (_Cont[i]>=100)
                     {
                         // Condition types of 100 or more use text id 190000 plus the type.
                         id = 190000 + _Cont[i];
-                        _Con[1] = "" + _Cont[i + 1];
+                        TextValue[1] = "" + _Cont[i + 1];
                     }
                 }
             }
-            Game.C_Localization.BulitText(tex, id, _Con, "", _Textid);
+            Game.C_Localization.BulitText(tex, id, TextValue, "", _Textid);
 
             if (ConEven(_Cont))
             {
