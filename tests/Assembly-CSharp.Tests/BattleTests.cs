@@ -53,7 +53,7 @@ public class BattleTests : GameTest
 
     static void Cast(BattleCardIniData c) => Send(K.Player, "CastSkill", c);
 
-    /// <summary>Job 1: Start saves desk, maze and hero, builds both sides from saves and tables, lists the spawns in order, queues event 1.</summary>
+    /// <summary>Start saves desk, maze and hero, builds both sides from saves and tables, lists the spawns in order, queues event 1.</summary>
     [Fact]
     public void BattleStartSavesAndSpawnsBothSides()
     {
@@ -75,7 +75,7 @@ public class BattleTests : GameTest
         Assert.Single(Evens[1]);
     }
 
-    /// <summary>Job 2: a played card spawns its units, pays its cost, leaves the hand, queues event 6 and raises the counters; its and its bless card's 0 entities are skipped.</summary>
+    /// <summary>A played card spawns its units, pays its cost, leaves the hand, queues event 6 and raises the counters; its and its bless card's 0 entities are skipped.</summary>
     [Fact]
     public void CastSkill()
     {
@@ -173,7 +173,7 @@ public class BattleTests : GameTest
             $"{u.AddSteal},{u.AddAmmo},{u.AddCrit},{u.AddTime},{u.AddUnitSub},{string.Join(";", u.Add_Effect_Rand.Select(r => r.Key + ":" + r.Value))}"));
     }
 
-    /// <summary>Job 3: a discard spawns the discard units and queues event 14, then 11 once the hand is empty, paying nothing.</summary>
+    /// <summary>A discard spawns the discard units and queues event 14, then 11 once the hand is empty, paying nothing.</summary>
     [Fact]
     public void Discard()
     {
@@ -194,7 +194,7 @@ public class BattleTests : GameTest
         Assert.Equal(new int[7], P.M_UesCard);
     }
 
-    /// <summary>Job 4: pet card units scale with pet level; the player's pet resets cooldown and counts, the AI's clears AiPlayPet.</summary>
+    /// <summary>Pet card units scale with pet level; the player's pet resets cooldown and counts, the AI's clears AiPlayPet.</summary>
     [Fact]
     public void Pet()
     {
@@ -210,7 +210,7 @@ public class BattleTests : GameTest
         Assert.Equal(new[] { 1, -1 }, Evens[17].Select(e => e._Carp));
     }
 
-    /// <summary>Job 5: bullet, unit, effect, event and camera requests reach the battle data; a running shake is not restarted.</summary>
+    /// <summary>Bullet, unit, effect, event and camera requests reach the battle data; a running shake is not restarted.</summary>
     [Fact]
     public void Relays()
     {
@@ -236,7 +236,7 @@ public class BattleTests : GameTest
         Assert.Equal(12, Units.Count);
     }
 
-    /// <summary>Job 6: the clock sends draw progress, raises AiPlayCard each second, queues event 2 each 10 s, and stops while paused.</summary>
+    /// <summary>The clock sends draw progress, raises AiPlayCard each second, queues event 2 each 10 s, and stops while paused.</summary>
     [Fact]
     public void Clock()
     {
@@ -267,7 +267,7 @@ public class BattleTests : GameTest
         Assert.Equal(2, Evens[2].Count);
     }
 
-    /// <summary>Job 7: a won battle saves the hero and goes back to the maze after its delay, or on the last row ends the run (layer 3) or the arena (layer 4).</summary>
+    /// <summary>A won battle saves the hero and goes back to the maze after its delay, or on the last row ends the run (layer 3) or the arena (layer 4).</summary>
     [Theory]
     [InlineData(1, 2, 0, 1, "Maze", "Win0")]
     [InlineData(1, 5, -1, 3, "Maze", "WinShow0")]
@@ -319,7 +319,7 @@ public class BattleTests : GameTest
         }
     }
 
-    /// <summary>Job 8: a lost run on map 1 sends the score lines and experience, appends the log and wipes the run's saves.</summary>
+    /// <summary>A lost run on map 1 sends the score lines and experience, appends the log and wipes the run's saves.</summary>
     [Fact]
     public void Lost()
     {
@@ -451,7 +451,7 @@ public class BattleTests : GameTest
         Assert.Equal(msgs, string.Join(",", l));
     }
 
-    /// <summary>Job 9: an arena win, mid-run or on the last row, posts the player's score to the rank server.</summary>
+    /// <summary>An arena win, mid-run or on the last row, posts the player's score to the rank server.</summary>
     [Theory]
     [InlineData(9)]
     [InlineData(10)]

@@ -48,7 +48,7 @@ public class FormTests : GameTest
         Frames(1);
     }
 
-    /// <summary>Job 10: MazeIni builds strips and rooms, scrolls to NowLayer/20; a room tap sends IntoArea, btn_Enter loads scene 1; layer 0 plays the 6 s intro; a new MazeIni replaces the strips; a destroyed map hears no more.</summary>
+    /// <summary>MazeIni builds strips and rooms, scrolls to NowLayer/20; a room tap sends IntoArea, btn_Enter loads scene 1; layer 0 plays the 6 s intro; a new MazeIni replaces the strips; a destroyed map hears no more.</summary>
     [Fact]
     public void MapBuildsRoomsAndTaps()
     {
@@ -91,7 +91,7 @@ public class FormTests : GameTest
         Assert.Equal(0.1f, bar.value, 4);
     }
 
-    /// <summary>Rule: room X even right / odd left 240 apart, Y*200+200 (+200 boss); big non-boss rooms 700x130, others native 100x100.</summary>
+    /// <summary>Room X even right / odd left 240 apart, Y*200+200 (+200 boss); big non-boss rooms 700x130, others native 100x100.</summary>
     [Fact]
     public void MapRoomPositionsAndSizes()
     {
@@ -109,7 +109,7 @@ public class FormTests : GameTest
         }));
     }
 
-    /// <summary>Job 11: UpData shows an event's texts and choices; taps send outcomes (Rand rolled on the seed) and a camera shake.</summary>
+    /// <summary>UpData shows an event's texts and choices; taps send outcomes (Rand rolled on the seed) and a camera shake.</summary>
     [Fact]
     public void EventShowsChoicesAndPlaysThem()
     {
@@ -133,7 +133,7 @@ public class FormTests : GameTest
         Assert.Equal("Card_1001|Use keys (needs 2 keys)", Sp("Bg") + "|" + BT("Bnt_4"));
     }
 
-    /// <summary>Rule: choice conditions (card types 1-4, UpCard 0 when the value is not 0, every card pair must hold; gold at least; HP above) in both event and work forms.</summary>
+    /// <summary>Choice conditions (card types 1-4, UpCard 0 when the value is not 0, every card pair must hold; gold at least; HP above) in both event and work forms.</summary>
     [Theory]
     [InlineData(80, 40, 0, 0, "111011")]
     [InlineData(50, 11, 0, 0, "111011")]
@@ -162,7 +162,7 @@ public class FormTests : GameTest
         Assert.Equal(expect, Ok("Btn_1", "Btn_2", "Btn_3", "Btn_4", "Btn_5", "Btn_6"));
     }
 
-    /// <summary>Job 12: mod 1 (set before Start) opens the work form with "96", mod 0 the shop with "98"+area id; GoOn sends "0"; ShopExit hides Btn_Into.</summary>
+    /// <summary>Mod 1 (set before Start) opens the work form with "96", mod 0 the shop with "98"+area id; GoOn sends "0"; ShopExit hides Btn_Into.</summary>
     [Fact]
     public void NpcEntersWorkOrShop()
     {
@@ -184,7 +184,7 @@ public class FormTests : GameTest
         Assert.False(On("Btn_Into"));
     }
 
-    /// <summary>Job 13: HUD readouts from the saves and on messages, the adventure skill (cooldown reached, scene 3, not while picking cards; then reset), the achievement pop-up.</summary>
+    /// <summary>HUD readouts from the saves and on messages, the adventure skill (cooldown reached, scene 3, not while picking cards; then reset), the achievement pop-up.</summary>
     [Fact]
     public void HudReadoutsSkillAndAchieve()
     {
@@ -225,7 +225,7 @@ public class FormTests : GameTest
         Assert.Null(Find("AchieveShow(Clone)"));
     }
 
-    /// <summary>Rule: queued pop-ups play newest first, one per 0.3 s.</summary>
+    /// <summary>Queued pop-ups play newest first, one per 0.3 s.</summary>
     [Fact]
     public void HudPopupsPlayNewestFirst()
     {
@@ -247,7 +247,7 @@ public class FormTests : GameTest
         Assert.Equal("Charge", Find("CardAward(Clone)").GetComponentsInChildren<CardItem>()[0].Name.text);
     }
 
-    /// <summary>Job 14: IniWork fills the buttons (text, cardBg colour, conditions) and hides the rest; a tap plays the choice, closes the form and sends ShopExit.</summary>
+    /// <summary>IniWork fills the buttons (text, cardBg colour, conditions) and hides the rest; a tap plays the choice, closes the form and sends ShopExit.</summary>
     [Fact]
     public void WorkFillsAndPlaysChoice()
     {
@@ -276,7 +276,7 @@ public class FormTests : GameTest
     static string Row(Transform r) => string.Join("|", new[] { "Hero", "Map", "Result", "Score", "Date" }.Select(c => Sub(r, c)));
     static string Named(Transform r) => (SubOn(r, "Lock") ? "x " : "") + Sub(r, "Name");
 
-    /// <summary>Job 15: logs newest first, text 147 when empty, scroll height; achievements and monsters tabs with unlocked ones first, team 999 skipped.</summary>
+    /// <summary>Logs newest first, text 147 when empty, scroll height; achievements and monsters tabs with unlocked ones first, team 999 skipped.</summary>
     [Fact]
     public void RecordsListsTabs()
     {
@@ -302,7 +302,7 @@ public class FormTests : GameTest
         Assert.Equal(-390f, Find("ScrollPanel").GetComponent<RectTransform>().offsetMin.y);
     }
 
-    /// <summary>Job 16: SetDeck lists the hero's decks with lock states, first on and announced; a locked tap shows 1112; Btn_Start sends StartGame.</summary>
+    /// <summary>SetDeck lists the hero's decks with lock states, first on and announced; a locked tap shows 1112; Btn_Start sends StartGame.</summary>
     [Fact]
     public void DeckPickerListsAndStarts()
     {
@@ -325,7 +325,7 @@ public class FormTests : GameTest
         Assert.Equal("SeletDeck:11", hs.Last());
     }
 
-    /// <summary>Job 17: hero 2 by default (stars, HP, gold, treasure, experience, reward); switching hero; Btn_Start sends [hero, seed, level].</summary>
+    /// <summary>Hero 2 by default (stars, HP, gold, treasure, experience, reward); switching hero; Btn_Start sends [hero, seed, level].</summary>
     [Fact]
     public void HeroPickerShowsAndStarts()
     {
@@ -351,7 +351,7 @@ public class FormTests : GameTest
         Assert.False(On("StarPanle") || On("UpLevelText"));
     }
 
-    /// <summary>Job 17: GameMod 1 locks heroes 1 and 4 (hint 1003, selection kept); hero 3 stays open.</summary>
+    /// <summary>GameMod 1 locks heroes 1 and 4 (hint 1003, selection kept); hero 3 stays open.</summary>
     [Fact]
     public void HeroPickerModeOneLocks()
     {
@@ -366,7 +366,7 @@ public class FormTests : GameTest
         Assert.Equal("Warden", T("Name"));
     }
 
-    /// <summary>Rule: level from setting 10000 thresholds (-1 below the first), progress "a/b" and slider; panel hidden at max level and at 0 exp.</summary>
+    /// <summary>Level from setting 10000 thresholds (-1 below the first), progress "a/b" and slider; panel hidden at max level and at 0 exp.</summary>
     [Theory]
     [InlineData(50, "0|50/100|0.5")]
     [InlineData(100, "1|0/200|0")]
@@ -381,7 +381,7 @@ public class FormTests : GameTest
         Assert.Equal(expect, On("ExpPlane") ? $"{T("Level")}|{T("Exp")}|{Val("ExpSlider").ToString(CultureInfo.InvariantCulture)}" : "-");
     }
 
-    /// <summary>Rule: the pass reward preview hides when the level's reward is unlocked (normal: 4002) or a seed is set; up type shows 4003.</summary>
+    /// <summary>The pass reward preview hides when the level's reward is unlocked (normal: 4002) or a seed is set; up type shows 4003.</summary>
     [Fact]
     public void HeroRewardPreview()
     {
